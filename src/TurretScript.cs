@@ -45,9 +45,9 @@ public class TurretScript : MonoBehaviour {
 		
 		if (target != null) {
 			Vector3 direction = (target.transform.position - this.transform.position).normalized;
-			// Adding 90 degrees aims the turret's local up axis at the target rather than its
+			// Taking 90 degrees off aims the turret's local up axis at the target rather than its
 			// right axis.
-			float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg + 90f;
+			float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg - 90f;
 			Quaternion newrot = Quaternion.AngleAxis(angle, Vector3.forward);
 			this.transform.rotation = Quaternion.Slerp(transform.rotation, newrot, Time.deltaTime * 5f);
 			// Fires only once the slerped rotation is within 15 degrees of the aim angle.
